@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Base type for everything sent through EventManager.
@@ -59,3 +60,87 @@ public class StoryChangeSceneEvent : GameEvent{
 }
 
 public class MementoOpenedEvent : GameEvent {}
+
+public class StoryCompletedEvent : GameEvent {}
+
+/// <summary>
+/// The scene's one event hub: listeners register per event type, and TriggerEvent calls the ones
+/// of that event's type.
+/// </summary>
+public class EventManager : MonoBehaviour
+{
+	public delegate void EventDelegate<T>(T e) where T : GameEvent;
+
+	private static EventManager _Instance;
+	private Dictionary<System.Type, List<System.Delegate>> _Listeners = new Dictionary<System.Type, List<System.Delegate>>();
+
+	public static EventManager Instance
+	{
+		get
+		{
+			if (_Instance == null)
+			{
+				_Instance = FindObjectOfType<EventManager>();
+			}
+			return _Instance;
+		}
+	}
+
+	/// <summary>
+	/// The same handler added twice is kept once.
+	/// </summary>
+	public void AddListener<T>(EventDelegate<T> listener) where T : GameEvent
+	{
+		List<System.Delegate> listeners;
+		if (!_Listeners.TryGetValue(typeof(T), out listeners))
+		{
+			listeners = new List<System.Delegate>();
+			_Listeners.Add(typeof(T), listeners);
+		}
+		if (!listeners.Contains(listener))
+		{
+			listeners.Add(listener);
+		}
+	}
+
+	public void RemoveListener<T>(EventDelegate<T> listener) where T : GameEvent
+	{
+		List<System.Delegate> listeners;
+		if (_Listeners.TryGetValue(typeof(T), out listeners))
+		{
+			listeners.Remove(listener);
+		}
+	}
+
+	/// <summary>
+	/// Handlers may add or remove listeners while this runs: one added now waits for the next
+	/// event, and one removed by an earlier handler is not called.
+	/// </summary>
+	public void TriggerEvent(GameEvent e)
+	{
+		List<System.Delegate> listeners;
+		if (_Listeners.TryGetValue(e.GetType(), out listeners))
+		{
+			foreach (System.Delegate listener in listeners.ToArray())
+			{
+				if (listeners.Contains(listener))
+				{
+					listener.DynamicInvoke(e);
+				}
+			}
+		}
+	}
+
+	public void RemoveAll()
+	{
+		foreach (List<System.Delegate> listeners in _Listeners.Values)
+		{
+			listeners.Clear();
+		}
+	}
+
+	private void OnDestroy()
+	{
+		RemoveAll();
+	}
+}

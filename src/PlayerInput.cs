@@ -43,6 +43,7 @@ public class PlayerInput : MonoBehaviour
             EventManager.Instance.AddListener<PlayerExitInteractionAreaEvent>(OnPlayerExitInteractionArea);
             EventManager.Instance.AddListener<PlayerInteractionEvent>(OnPlayerInteraction);
             EventManager.Instance.AddListener<PlayerDialogueEvent>(OnPlayerDialogue);
+            EventManager.Instance.AddListener<PlayerDialogueEndEvent>(OnPlayerDialogueEnd);
         }
     }
 
@@ -54,6 +55,7 @@ public class PlayerInput : MonoBehaviour
             EventManager.Instance.RemoveListener<PlayerExitInteractionAreaEvent>(OnPlayerExitInteractionArea);
             EventManager.Instance.RemoveListener<PlayerInteractionEvent>(OnPlayerInteraction);
             EventManager.Instance.RemoveListener<PlayerDialogueEvent>(OnPlayerDialogue);
+            EventManager.Instance.RemoveListener<PlayerDialogueEndEvent>(OnPlayerDialogueEnd);
         }
     }
 

@@ -62,8 +62,8 @@ public class SensorEye : Sensor
         // Bad way to keep the actual direction of the dot product. Aka (-) or (+)
         bool doNegate = dot < 0f;
 
-        // Squaring with the sign kept lets the cosine be taken from squared lengths without a
-        // square root.
+        // Squaring with the sign kept lets the cosine be taken from squared lengths; the square
+        // root of their ratio, with that sign, is the cosine.
         dot *= dot;
         if (doNegate)
         {
@@ -71,7 +71,7 @@ public class SensorEye : Sensor
         }
 
         // Get the theta of the angle
-        float theta = Mathf.Rad2Deg * Mathf.Acos(dot / length);
+        float theta = Mathf.Rad2Deg * Mathf.Acos(Mathf.Sign(dot) * Mathf.Sqrt(Mathf.Abs(dot) / length));
 
         // Cone of vision
         bool isInsideTheta = theta < _HalfAngle;

@@ -214,14 +214,14 @@ public class WorkingMemory : MonoBehaviour {
 			GameObject[] newAggroObjects = aggroObject.ToArray();
 			float[] newAggroData = aggroData.ToArray();
 
-			// sorting between aggro data and aggro object based on aggro data.
-			Array.Sort(newAggroData, newAggroObjects);
+			// sorting between aggro data and aggro object based on aggro data, highest first.
+			Array.Sort(newAggroData, newAggroObjects, Comparer<float>.Create((a, b) => b.CompareTo(a)));
 
 			// Decide if we need to broadcast the event. e.g., has the target changed?
 			bool broadcast = _AggroObjects == null; // broadcast anyway if this is the first time we calculate aggro
 			if (!broadcast) {
-				// Array.Sort ordered both arrays by ascending score, so index 0 holds the lowest
-				// score. A broadcast happens only when that object's name changes.
+				// Both arrays are ordered by descending score, so index 0 holds the highest score.
+				// A broadcast happens only when that object's name changes.
 				if (_AggroObjects[0].name != newAggroObjects[0].name)
 					broadcast = true;
 			}
