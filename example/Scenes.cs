@@ -45,24 +45,14 @@ public static class Scenes
         };
         Resources.Add("Ghosts/Crouch", crouch);
 
-        GameObject jumpscare1 = Prefab("Jumpscare1");
-        JumpScareController1 controller1 = jumpscare1.AddComponent<JumpScareController1>();
-        controller1.Duration = 0.5f;
-        controller1.jumpScare1 = Image(jumpscare1.transform, "Image1", true);
-        controller1.jumpScare2 = Image(jumpscare1.transform, "Image2", false);
-        Resources.Add("Prefabs/Jumpscare1", jumpscare1);
+        TwoImages<JumpScareController1>("Jumpscare1", 0.5f);
 
         GameObject jumpscare2 = Prefab("Jumpscare2");
         jumpscare2.AddComponent<SpriteRenderer>();
         jumpscare2.AddComponent<JumpScareController2>().Duration = 0.5f;
         Resources.Add("Prefabs/Jumpscare2", jumpscare2);
 
-        GameObject end = Prefab("JumpScareEnd");
-        JumpScareEnd endController = end.AddComponent<JumpScareEnd>();
-        endController.Duration = 1f;
-        endController.jumpScare1 = Image(end.transform, "Image1", true);
-        endController.jumpScare2 = Image(end.transform, "Image2", false);
-        Resources.Add("Prefabs/JumpScareEnd", end);
+        TwoImages<JumpScareEnd>("JumpScareEnd", 1f);
 
         // The view rises from below the camera, turned a quarter, to upright in front of it.
         GameObject memento = Prefab("Memento");
@@ -259,6 +249,19 @@ public static class Scenes
         GameObject story = Make("Story", Vector3.zero, parent);
         story.AddComponent<TextMesh>();
         return story.AddComponent<StoryController>();
+    }
+
+    /// <summary>
+    /// A jumpscare prefab that shows its first image, then its second.
+    /// </summary>
+    private static void TwoImages<T>(string name, float duration) where T : MonoBehaviour
+    {
+        GameObject prefab = Prefab(name);
+        T controller = prefab.AddComponent<T>();
+        Host.SetField(controller, "Duration", duration);
+        Host.SetField(controller, "jumpScare1", Image(prefab.transform, "Image1", true));
+        Host.SetField(controller, "jumpScare2", Image(prefab.transform, "Image2", false));
+        Resources.Add("Prefabs/" + name, prefab);
     }
 
     private static GameObject StandGhost(string name)

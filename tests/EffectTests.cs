@@ -50,11 +50,11 @@ public class EffectTests : GameTest
         follow.BottomRightBound = new Vector2(5f, -2f);
         Host.Step(1f / 60f);
 
-        target.position = new Vector3(3f, -2f, -1f);
+        target.position = new Vector3(-9f, -2f, -1f);
         Host.Run(0.1f);
-        Assert.InRange(camera.position.x, 0.5f, 2.5f);
+        Assert.InRange(camera.position.x, -4.5f, -0.5f);
         Host.Run(1f);
-        Near(new Vector3(3f, 1f, -10f), camera.position);
+        Near(new Vector3(-5f, 1f, -10f), camera.position);
         target.position = new Vector3(9f, -6f, -1f);
         follow.ForceTracking();
         Near(new Vector3(5f, -2f, -10f), camera.position);

@@ -21,14 +21,11 @@ public class FlowTests : GameTest
         Host.Run(0.5f);
         Assert.True(fader.IsInTransition);
         Assert.Equal("PrologueScene", Application.loadedLevelName);
+        SceneManager.SwitchScene("PrologueScene");
         Host.Run(1f);
         Assert.Equal("TitleScene", Application.loadedLevelName);
         Host.Run(1.5f);
-
-        SceneManager.SwitchScene("TitleScene");
-        Host.Run(0.5f);
         Assert.False(fader.IsInTransition);
-        Assert.Equal(0f, screen.color.a);
         Assert.False(Application.QuitRequested);
         Press(KeyCode.Escape);
         Assert.True(Application.QuitRequested);

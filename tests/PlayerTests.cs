@@ -74,6 +74,9 @@ public class PlayerTests : GameTest
         Assert.Equal(25f, stamina.Value);
         Host.Run(5f);
         Assert.Equal(100f, stamina.Value);
+        stamina.Decrease(10f);
+        Host.Run(1.1f);
+        Assert.Equal(100f, stamina.Value);
     }
 
     [Fact]

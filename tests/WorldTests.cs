@@ -16,9 +16,10 @@ public class WorldTests : GameTest
         Assert.Equal(7f, X);
 
         List<ChangeRoomEvent> changes = Record<ChangeRoomEvent>();
-        Find<StoryProgression>().openedMemento = 7;
+        Find<StoryProgression>().openedMemento = 1;
         Press(KeyCode.E);
         Host.Run(1f);
+        Find<StoryProgression>().openedMemento = 7;
         Assert.Equal(new Vector2(22f, -3f), (Vector2)Player.transform.position);
         Assert.Single(changes);
         Assert.Equal("Hall", WorldManager.Instance.CurrentRoom.name);

@@ -118,8 +118,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -130,7 +128,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _Transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return ActiveSelf; } }
         public bool activeInHierarchy
         {
