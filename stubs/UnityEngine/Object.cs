@@ -304,7 +304,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent { get { return _Parent; } set { SetParent(value); } }
+        public Transform parent { get { return _Parent; } }
         public Transform root { get { return _Parent == null ? this : _Parent.root; } }
 
         public Vector3 position
