@@ -36,17 +36,13 @@ namespace UnityEngine
     {
         public RigidbodyInterpolation2D interpolation;
 
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
+        public Vector2 position { get { return transform.position; } }
     }
 
     public class Rigidbody : Component
     {
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public Quaternion rotation { set { transform.rotation = value; } }
     }
 
     public class Collider : Behaviour { }
@@ -84,11 +80,10 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1f, 1f);
-        public Vector2 offset;
 
         internal bool Overlaps(BoxCollider2D other)
         {
-            Vector2 a = (Vector2)transform.position + offset, b = (Vector2)other.transform.position + other.offset;
+            Vector2 a = transform.position, b = other.transform.position;
             return Mathf.Abs(a.x - b.x) * 2f < size.x + other.size.x && Mathf.Abs(a.y - b.y) * 2f < size.y + other.size.y;
         }
     }

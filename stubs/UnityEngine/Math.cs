@@ -16,7 +16,6 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
 
@@ -161,8 +160,6 @@ namespace UnityEngine
         public float g;
         public float b;
         public float a;
-
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public Color(float r, float g, float b, float a)
         {

@@ -233,8 +233,8 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return _GameObject; } }
         public Transform transform { get { return _GameObject.transform; } }
-        public string tag { get { return _GameObject.tag; } set { _GameObject.tag = value; } }
-        public override string name { get { return _GameObject.name; } set { _GameObject.name = value; } }
+        public string tag { get { return _GameObject.tag; } }
+        public override string name { get { return _GameObject.name; } }
 
         public T GetComponent<T>() where T : class { return _GameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() where T : class { return _GameObject.GetComponentInChildren<T>(); }
