@@ -38,11 +38,6 @@ public class ChangeSceneTrigger : WorldTrigger {
 		{
 			EventManager.Instance.RemoveListener<InteractObjectEvent>(OnInteractObject);
 		}
-		
-		if(DestroyAfterTrigger)
-		{
-			Destroy(gameObject);
-		}
 	}
 	private void OnTriggerEnter2D(Collider2D coll)
 	{
@@ -100,5 +95,11 @@ public class ChangeSceneTrigger : WorldTrigger {
 
 	private void DialogueComplete(StoryChangeSceneEvent e){
 		SceneManager.SwitchScene (e.Story);
+
+		// Only once the dialogue is done: destroying stops its routine and this listener.
+		if(DestroyAfterTrigger)
+		{
+			Destroy(gameObject);
+		}
 	}
 }

@@ -91,14 +91,13 @@ public class GhostManager : MonoBehaviour
     {
         ResetGhost();
         GameObject instance = GetMonsterTypePrefab(type);
-        GhostController controller = instance.GetComponent<GhostController>();
-        // These fields are written on the prefab asset itself, so the values persist on it and are
-        // seen by every later instance.
-        controller._Behavior = behavior;
-        controller.delayAnimation = _GhostMoveDelay;
         // All types spawn with the crouch prefab's rotation, so that prefab must load even when
         // another type is spawned.
         GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
+        // These fields are written on the new ghost, not on the prefab asset, and Start reads them.
+        GhostController controller = GhostGameObject.GetComponent<GhostController>();
+        controller._Behavior = behavior;
+        controller.delayAnimation = _GhostMoveDelay;
         GhostGameObject.name = "Ghost";
     }
 
@@ -107,10 +106,10 @@ public class GhostManager : MonoBehaviour
     {
         ResetGhost();
         GameObject instance = GetMonsterTypePrefab(type);
-        GhostController controller = instance.GetComponent<GhostController>();
+        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
+        GhostController controller = GhostGameObject.GetComponent<GhostController>();
         controller._Behavior = behavior;
         controller.delayAnimation = _GhostMoveDelay;
-        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
         GhostGameObject.name = "Ghost";
 
         GhostController ghostCont = GhostGameObject.GetComponent<GhostController>();
@@ -124,12 +123,12 @@ public class GhostManager : MonoBehaviour
     {
         ResetGhost();
         GameObject instance = GetMonsterTypePrefab(GhostType.Stand);
-        GhostController controller = instance.GetComponent<GhostController>();
+        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
+        GhostController controller = GhostGameObject.GetComponent<GhostController>();
         controller._Behavior = GhostController.GhostBehavior.Dissapear;
         controller._StandBehavior = standBehavior;
-        // Dissapear ghosts keep the prefab's existing delayAnimation, since it is not set here.
+        // Dissapear ghosts keep the prefab's delayAnimation, since it is not set here.
         controller._DissapearTime = duration;
-        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
         GhostGameObject.name = "Ghost";
     }
 
@@ -166,8 +165,8 @@ public class GhostManager : MonoBehaviour
                 {
                     Vector3 spawnerLocation = WorldManager.Instance.CurrentRoom.SpawnerTriggers[Random.Range(0, WorldManager.Instance.CurrentRoom.SpawnerTriggers.Length)].transform.position;
 
-                    // The range is 0 to count*2 - 1, so case 0 spawns nothing yet still ends
-                    // spawning, and high counts favour chasing ghosts.
+                    // The range is 0 to count*2 - 1, so case 0 spawns nothing and spawning goes
+                    // on, and high counts favour chasing ghosts.
                     int chance = Random.Range(0, currentFinishedChallengeCount * 2);
                     switch (chance)
                     {
@@ -206,8 +205,8 @@ public class GhostManager : MonoBehaviour
                         Instance.SpawnGhost(GhostType.Crouch, GhostController.GhostBehavior.Chase, spawnerLocation);
                     }
 
-                    // No more spawning
-                    _GhostHasSpawned = true;
+                    // No more spawning once a ghost is out
+                    _GhostHasSpawned = GhostGameObject != null;
                 }
             }
             // Each failed 3 second try raises the chance by _RandomSpawnChanceIncrement.

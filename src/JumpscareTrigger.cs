@@ -38,7 +38,6 @@ public class JumpscareTrigger : WorldTrigger {
 		if(DestroyAfterTrigger)
 		{
 			story.AddTrigger(name);
-			Destroy(gameObject);
 		}
 
 		StartCoroutine (ShowTitleScene ());
@@ -49,6 +48,12 @@ public class JumpscareTrigger : WorldTrigger {
 		yield return new WaitForSeconds(1.0f);
 		
 		Application.LoadLevel("TitleScene");
+
+		// Only now: destroying the trigger stops this routine.
+		if(DestroyAfterTrigger)
+		{
+			Destroy(gameObject);
+		}
 	}
 
 	[System.Serializable]

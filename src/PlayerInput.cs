@@ -90,7 +90,16 @@ public class PlayerInput : MonoBehaviour
 
     private void OnPlayerDialogue(PlayerDialogueEvent ev)
     {
-        _Controller.TellDialogue(ev.Dialogue);
+        // A line that comes while another is showing waits in the queue.
+        if (_OnDialogue)
+        {
+            _DialogueQueue.Add(ev.Dialogue);
+        }
+        else
+        {
+            _OnDialogue = true;
+            _Controller.TellDialogue(ev.Dialogue);
+        }
     }
 
     private void OnPlayerDialogueEnd(PlayerDialogueEndEvent ev)

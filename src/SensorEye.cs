@@ -81,10 +81,10 @@ public class SensorEye : Sensor
         if (isInsideTheta)
         {
 
-            // Ignore layer using bitshift.
+            // Ignore layer is already a mask of layers.
             // Cut the beam from the ghost to the player object.
             // If it hitted, then the player is behind the cover based on the flag.
-            int ignoreLayer = 1 << (int)IgnoreLayer;
+            int ignoreLayer = IgnoreLayer;
             bool isHit = Physics.Linecast(p0, p2, ignoreLayer);
 
             if (isHit == false)

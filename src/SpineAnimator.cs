@@ -63,7 +63,7 @@ public class SpineAnimator : MonoBehaviour
     {
         get
         {
-            return _Animator.state.GetCurrent(0).timeScale;
+            return _Animator.state.GetCurrent(0).Time;
         }
     }
 

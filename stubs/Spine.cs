@@ -43,7 +43,7 @@ namespace Spine
         internal AnimationData Animation;
         internal bool Loop;
         internal float Delay;
-        internal float Time;
+        public float Time;
 
         /// <summary>When the next entry starts: after Delay, or at the end of this loop or of the animation.</summary>
         internal float EndFor(TrackEntry next)

@@ -71,21 +71,26 @@ public class FlowTests : GameTest
     [Fact]
     public void ChangeSceneTriggerShowsJudeStopsThePlayerTellsItsLinesThenSwitchesScene()
     {
-        World();
-        ChangeSceneTrigger trigger = Find<ChangeSceneTrigger>();
-        Host.Run(1.5f);
-        Hold("Horizontal", 1f, 0.5f);
-        MoveTo(28.5f);
-        Assert.False(trigger.Hantu.activeSelf);
-        Assert.True(trigger.Jude.activeSelf);
-        Assert.False(Find<PlayerInput>().enabled);
-        Assert.Equal(PlayerAnimation.AnimationType.IDLE, Find<PlayerAnimation>().CurrentAnimation);
-        Assert.Equal("Jude...? Is that you?", Said);
-        Host.Run(2f);
-        Assert.Equal("I'm sorry. I remember everything now.", Said);
-        Hold("Horizontal", -1f, 1f);
-        Assert.Equal(28.5f, X, 3);
-        Host.Run(3.5f);
-        Assert.Equal("EndingScene", Application.loadedLevelName);
+        foreach (bool once in new[] { false, true })
+        {
+            Host.Reset();
+            World();
+            ChangeSceneTrigger trigger = Find<ChangeSceneTrigger>();
+            trigger.DestroyAfterTrigger = once;
+            Host.Run(1.5f);
+            Hold("Horizontal", 1f, 0.5f);
+            MoveTo(28.5f);
+            Assert.False(trigger.Hantu.activeSelf);
+            Assert.True(trigger.Jude.activeSelf);
+            Assert.False(Find<PlayerInput>().enabled);
+            Assert.Equal(PlayerAnimation.AnimationType.IDLE, Find<PlayerAnimation>().CurrentAnimation);
+            Assert.Equal("Jude...? Is that you?", Said);
+            Host.Run(3f);
+            Assert.Equal("I'm sorry. I remember everything now.", Said);
+            Hold("Horizontal", -1f, 1f);
+            Assert.Equal(28.5f, X, 3);
+            Host.Run(3.5f);
+            Assert.Equal("EndingScene", Application.loadedLevelName);
+        }
     }
 }

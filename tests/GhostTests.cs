@@ -35,6 +35,12 @@ public class GhostTests : GameTest
         Assert.Equal(GhostController.GhostBehavior.Chase, crouch._Behavior);
         Assert.NotNull(crouch.GetComponentInChildren<GhostCrouchAnimation>());
         Assert.NotNull(Spawn(GhostManager.GhostType.Sulk, GhostController.GhostBehavior.DoNothing, 5f).GetComponentInChildren<GhostStandAnimation>());
+
+        // A spawn's settings stay on its own ghost and never reach a later one.
+        GhostManager.Instance.SpawnDissapearGhost(GhostController.GhostStandBehavior.Crazy, new Vector3(5f, -3f, -1f), 2f);
+        GhostController later = Spawn(GhostManager.GhostType.Stand, GhostController.GhostBehavior.DoNothing, 5f);
+        Assert.Equal(GhostController.GhostStandBehavior.Stand, later._StandBehavior);
+        Assert.Equal(1f, later._DissapearTime);
     }
 
     [Fact]

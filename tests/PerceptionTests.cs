@@ -73,7 +73,7 @@ public class PerceptionTests : GameTest
             Host.Reset();
             _Broadcasts.Clear();
             WorkingMemory memory = Memory(typeof(SensorEye));
-            memory.GetComponentInChildren<SensorEye>().IgnoreLayer = 8;
+            memory.GetComponentInChildren<SensorEye>().IgnoreLayer = 1 << 8;
             double radians = degrees * System.Math.PI / 180.0;
             Target("Player", new Vector3(distance * (float)System.Math.Sin(radians), 0f, distance * (float)System.Math.Cos(radians)));
             if (cover)

@@ -113,7 +113,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void DialogueShowsOverThePlayerForAWhileAndANewLineRestartsIt()
+    public void DialogueShowsOverThePlayerForAWhileAndALineThatComesMeanwhileWaitsItsTurn()
     {
         Alone();
         List<PlayerDialogueEndEvent> ended = Record<PlayerDialogueEndEvent>();
@@ -121,12 +121,13 @@ public class PlayerTests : GameTest
         Assert.Equal("Hello?", Said);
         Host.Run(2f);
         EventManager.Instance.TriggerEvent(new PlayerDialogueEvent("Anyone?"));
+        Assert.Equal("Hello?", Said);
         Host.Run(2.5f);
         Assert.Equal("Anyone?", Said);
-        Assert.Empty(ended);
-        Host.Run(0.6f);
-        Assert.Equal(string.Empty, Said);
         Assert.Single(ended);
+        Host.Run(1.6f);
+        Assert.Equal(string.Empty, Said);
+        Assert.Equal(2, ended.Count);
 
         EventManager.Instance.TriggerEvent(new PlayerEnterInteractionAreaEvent(PlayerController.InteractionType.Interact));
         Assert.Equal(string.Empty, Said);

@@ -127,15 +127,22 @@ public class WorldTests : GameTest
     [Fact]
     public void JumpscareTriggerScaresInFrontOfTheCameraThenShowsTheTitle()
     {
-        World();
-        Host.Run(1.5f);
-        Trigger<JumpscareTrigger>("Jumpscare", -1.5f)._JumpScareType = JumpscareTrigger.JumpScareType.Shake;
-        Host.Step(1f / 60f);
-        MoveTo(-1.5f);
-        JumpScareController2 jumpscare = Find<JumpScareController2>();
-        Assert.Equal(Camera.main.transform.position.x, jumpscare.transform.position.x, 0);
-        Assert.Equal(5f, jumpscare.transform.position.z);
-        Host.Run(2.5f);
-        Assert.Equal("TitleScene", Application.loadedLevelName);
+        foreach (bool once in new[] { false, true })
+        {
+            Host.Reset();
+            World();
+            Host.Run(1.5f);
+            JumpscareTrigger trigger = Trigger<JumpscareTrigger>("Jumpscare", -1.5f);
+            trigger._JumpScareType = JumpscareTrigger.JumpScareType.Shake;
+            trigger.DestroyAfterTrigger = once;
+            Host.Step(1f / 60f);
+            MoveTo(-1.5f);
+            JumpScareController2 jumpscare = Find<JumpScareController2>();
+            Assert.Equal(Camera.main.transform.position.x, jumpscare.transform.position.x, 0);
+            Assert.Equal(5f, jumpscare.transform.position.z);
+            Assert.Equal(once, Find<StoryProgression>().triggerList.Contains("Jumpscare"));
+            Host.Run(2.5f);
+            Assert.Equal("TitleScene", Application.loadedLevelName);
+        }
     }
 }
