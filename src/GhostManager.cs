@@ -93,7 +93,7 @@ public class GhostManager : MonoBehaviour
         GameObject instance = GetMonsterTypePrefab(type);
         // All types spawn with the crouch prefab's rotation, so that prefab must load even when
         // another type is spawned.
-        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
+        GhostGameObject = Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
         // These fields are written on the new ghost, not on the prefab asset, and Start reads them.
         GhostController controller = GhostGameObject.GetComponent<GhostController>();
         controller._Behavior = behavior;
@@ -106,7 +106,7 @@ public class GhostManager : MonoBehaviour
     {
         ResetGhost();
         GameObject instance = GetMonsterTypePrefab(type);
-        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
+        GhostGameObject = Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
         GhostController controller = GhostGameObject.GetComponent<GhostController>();
         controller._Behavior = behavior;
         controller.delayAnimation = _GhostMoveDelay;
@@ -123,7 +123,7 @@ public class GhostManager : MonoBehaviour
     {
         ResetGhost();
         GameObject instance = GetMonsterTypePrefab(GhostType.Stand);
-        GhostGameObject = (GameObject)Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
+        GhostGameObject = Instantiate(instance, spawnPoint, GhostCrouchPrefab.transform.rotation);
         GhostController controller = GhostGameObject.GetComponent<GhostController>();
         controller._Behavior = GhostController.GhostBehavior.Dissapear;
         controller._StandBehavior = standBehavior;

@@ -29,7 +29,7 @@ public class JumpscareTrigger : WorldTrigger {
 		}
 
 		GameObject prefab = Resources.Load(jumpScare) as GameObject;
-		GameObject obj = Instantiate(prefab,prefab.transform.position,Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(prefab,prefab.transform.position,Quaternion.identity);
 		Vector3 newPosition = obj.transform.position;
 		
 		obj.name = obj.name.Replace("(Clone)",string.Empty);

@@ -92,7 +92,7 @@ public class MementoManager : MonoBehaviour {
 
 		// Creates the clone
 		GameObject prefab = Resources.Load(path) as GameObject;
-		GameObject clone = Instantiate(prefab, prefab.transform.position, Quaternion.identity) as GameObject;
+		GameObject clone = Instantiate(prefab, prefab.transform.position, Quaternion.identity);
 
 		// Strips the Unity clone suffix so the instance keeps the prefab's name.
 		clone.name = (clone.name).Replace("(Clone)", string.Empty);

@@ -22,7 +22,7 @@ public class ObjectSpawnerTrigger : WorldTrigger {
 	private void SpawnObject(WorldTrigger trigger, GameObject onObjectTriggered)
 	{
 		GameObject prefab = Resources.Load("Prefabs/" + Prefab) as GameObject;
-		GameObject obj = Instantiate(prefab,prefab.transform.position,Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(prefab,prefab.transform.position,Quaternion.identity);
 		Vector3 newPosition = obj.transform.position;
 		obj.name = obj.name.Replace("(Clone)",string.Empty);
 

@@ -65,7 +65,7 @@ public class PlayerHealthController : MonoBehaviour
         //Load Prefabs 
 
         GameObject instance = Resources.Load(prefabPath) as GameObject;
-        GameObject PrefabSceneInstance = Instantiate(instance, instance.transform.position, Quaternion.identity) as GameObject;
+        GameObject PrefabSceneInstance = Instantiate(instance, instance.transform.position, Quaternion.identity);
 
         //Change the tranform to fit in camera screen
         Vector3 pos = PrefabSceneInstance.transform.position;
