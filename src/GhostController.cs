@@ -151,7 +151,6 @@ public class GhostController : MonoBehaviour
         }
         else if (_Behavior == GhostBehavior.Scream)
         {
-            MeshRenderer anim = GetComponentInChildren<MeshRenderer>();
             StartCoroutine(ScreamBehavior(string.Empty));
         }
     }

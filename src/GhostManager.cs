@@ -112,10 +112,9 @@ public class GhostManager : MonoBehaviour
         controller.delayAnimation = _GhostMoveDelay;
         GhostGameObject.name = "Ghost";
 
-        GhostController ghostCont = GhostGameObject.GetComponent<GhostController>();
         // Set after Instantiate, so it reaches only this instance, and Start runs later, before
         // RunBehavior reads it.
-        ghostCont._DestinationPoint = destinationPoint;
+        controller._DestinationPoint = destinationPoint;
     }
 
     // Spawn stand then immediately dissapear

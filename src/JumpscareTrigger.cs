@@ -30,7 +30,6 @@ public class JumpscareTrigger : WorldTrigger {
 
 		GameObject prefab = Resources.Load(jumpScare) as GameObject;
 		GameObject obj = Instantiate(prefab,prefab.transform.position,Quaternion.identity);
-		Vector3 newPosition = obj.transform.position;
 		
 		obj.name = obj.name.Replace("(Clone)",string.Empty);
 		obj.transform.localPosition = new Vector3(Camera.main.transform.position.x,Camera.main.transform.position.y,5.0f);

@@ -23,7 +23,6 @@ public class ObjectSpawnerTrigger : WorldTrigger {
 	{
 		GameObject prefab = Resources.Load("Prefabs/" + Prefab) as GameObject;
 		GameObject obj = Instantiate(prefab,prefab.transform.position,Quaternion.identity);
-		Vector3 newPosition = obj.transform.position;
 		obj.name = obj.name.Replace("(Clone)",string.Empty);
 
 		if(NeedActivate)

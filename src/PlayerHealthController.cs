@@ -68,7 +68,6 @@ public class PlayerHealthController : MonoBehaviour
         GameObject PrefabSceneInstance = Instantiate(instance, instance.transform.position, Quaternion.identity);
 
         //Change the tranform to fit in camera screen
-        Vector3 pos = PrefabSceneInstance.transform.position;
         PrefabSceneInstance.name = PrefabSceneInstance.name.Replace("(Clone)", string.Empty);
 
         // Only the camera's X and Y are used; depth is fixed at 5.

@@ -84,8 +84,7 @@ public class SensorEye : Sensor
             // Ignore layer is already a mask of layers.
             // Cut the beam from the ghost to the player object.
             // If it hitted, then the player is behind the cover based on the flag.
-            int ignoreLayer = IgnoreLayer;
-            bool isHit = Physics.Linecast(p0, p2, ignoreLayer);
+            bool isHit = Physics.Linecast(p0, p2, IgnoreLayer);
 
             if (isHit == false)
             {
