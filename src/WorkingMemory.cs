@@ -203,7 +203,7 @@ public class WorkingMemory : MonoBehaviour {
 						// Throws if a fact holds a sensor type with no importance loaded in Start.
 						float importance = _SensorImportance[key];
 
-						aggroValue +=  sensorData.Value * importance; // inpobjected information times its importance
+						aggroValue +=  sensorData.Value * importance; // input information times its importance
 					}
 
 					aggroData.Add(aggroValue);
